@@ -843,8 +843,24 @@ public class MultiManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Give-up button of the pause popup. The round counts as a loss, so it pays nothing and
+    /// charges nothing. It leaves like ResultExitBt: message 506, then scene 3.
+    /// </summary>
     public void pauseGiveUp()
     {
+        if (hDataManager.getInstance.bIsSound == true)
+        {
+            buttonSound.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Audio/1");
+            buttonSound.GetComponent<AudioSource>().Play();
+        }
+
+        hNetworkMessage.getInstance.JniMessage(506, 0, 0);
+
+        // Unfreezes time from the pause before the scene load.
+        Time.timeScale = 1f;
+        hDataManager.getInstance.bIsPopup = false;
+        SceneManager.LoadScene(3);
     }
 
     /// <summary>
