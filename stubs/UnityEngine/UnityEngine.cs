@@ -203,28 +203,23 @@ namespace UnityEngine
         public static void RunFrame(float fSeconds)
         {
             deltaTime = fSeconds * timeScale;
-            foreach (string sMethod in new[] { "Start", "Update" })
+            foreach (Component component in ActiveComponents())
             {
-                foreach (GameObject gameObject in GameObject.lScene.ToArray())
+                if (component.bIsStarted == false)
                 {
-                    foreach (Component component in gameObject.lComponents.ToArray())
-                    {
-                        if (gameObject.activeSelf == false)
-                        {
-                            continue;
-                        }
-                        if (sMethod == "Update")
-                        {
-                            component.Call(sMethod);
-                        }
-                        else if (component.bIsStarted == false)
-                        {
-                            component.bIsStarted = true;
-                            component.Call(sMethod);
-                        }
-                    }
+                    component.bIsStarted = true;
+                    component.Call("Start");
                 }
             }
+            foreach (Component component in ActiveComponents())
+            {
+                component.Call("Update");
+            }
+        }
+
+        static Component[] ActiveComponents()
+        {
+            return GameObject.lScene.Where(o => o.activeSelf == true).SelectMany(o => o.lComponents).ToArray();
         }
     }
 
