@@ -132,8 +132,6 @@ public class MultiManager : MonoBehaviour
         // had.
         if (hDataManager.getInstance.fLeftTime <= 1f)
             hDataManager.getInstance.fLeftTime = 45f;
-        else
-        { }
     }
 
     /// <summary>
