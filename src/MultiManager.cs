@@ -191,7 +191,7 @@ public class MultiManager : MonoBehaviour
     public void ResultSet()
     {
         _TimeOutPanel.SetActive(false);
-        ResultPanel_m.gameObject.SetActive(true);
+        ResultPanel_m.SetActive(true);
         // Stops scaled time. The countdown and any motion that uses deltaTime stop too. UI buttons
         // still respond.
         Time.timeScale = 0f;

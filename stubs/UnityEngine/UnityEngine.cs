@@ -115,11 +115,6 @@ namespace UnityEngine
             lScene.Add(this);
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         /// <summary>
         /// Adds a component. On an active object its Awake and OnEnable run at once; on an
         /// inactive one they wait for SetActive(true).
