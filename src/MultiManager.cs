@@ -146,7 +146,7 @@ public class MultiManager : MonoBehaviour
         {
             // Subtracts real seconds scaled by Time.timeScale. Example: at 60 frames per second
             // each frame removes about 0.0167.
-            hDataManager.getInstance.fLeftTime -= 1f * Time.deltaTime;
+            hDataManager.getInstance.fLeftTime -= Time.deltaTime;
 
             // Plays the warning once each time the whole-second value changes below 10. Example:
             // going from 9.02 to 8.99 changes (int) from 9 to 8, so the sound plays. Going from
