@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static class Program
 {
-    const float fFrame = 1f / 60f;
+    public const float fFrame = 1f / 60f;
     static readonly string[] aButtons = { "exit", "retry", "find", "giveup", "opponent" };
     const string sUsage = "usage: example match STAGE EVENT BONUS COINS GOALS ENEMY SECONDS [exit|retry|find|giveup|opponent ...]\n"
         + "       example tile OPENSTAGE BEST";

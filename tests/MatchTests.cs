@@ -75,7 +75,7 @@ public class MatchTests
 
         for (int i = 0; i < 60; i++)
         {
-            Time.RunFrame(1f / 60f);
+            Time.RunFrame(Program.fFrame);
         }
         Assert.False(multi._TimeOutPanel.activeSelf);
         Assert.True(multi.ResultPanel_m.activeSelf);
