@@ -11,8 +11,8 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of the online match scripts, then the rules they rest on. Each scene is built
-/// and run with the example's own code.
+/// One test for each thing the online match scripts do, then the rules they rest on. Each scene
+/// is built and run with the example's own code.
 /// </summary>
 public class MatchTests
 {
